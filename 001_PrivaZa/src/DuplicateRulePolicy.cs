@@ -8,7 +8,8 @@ public enum DuplicateRulePolicy
     NotApplicable,
     FirstWins,
     LastWins,
-    FirstWinsIgnoreIfSameAsBase
+    FirstWinsIgnoreIfSameAsBase,
+    LastPrimaryWriteWins
 }
 
 public enum MergeMode

@@ -14,5 +14,6 @@ public enum ConfigDataMethod
 {
     Replace,
     Add,
-    Upsert
+    Upsert,
+    PrimaryConfigData
 }

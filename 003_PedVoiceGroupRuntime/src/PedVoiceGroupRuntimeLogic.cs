@@ -3,7 +3,6 @@ namespace PedVoiceGroupRuntime
     using System;
     using System.Reflection;
     using GTA;
-    using GTA.UI;
     using PrivaZa;
 
     /// <summary>
