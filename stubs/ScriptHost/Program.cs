@@ -35,7 +35,7 @@ namespace ScriptHost
                     }
                     catch (TargetInvocationException ex)
                     {
-                        Console.WriteLine($"[ScriptHost] {type.FullName} threw {ex.InnerException}");
+                        Console.WriteLine($"[ScriptHost] {type.FullName} threw {ex.InnerException.GetType().FullName}: {ex.InnerException.Message}");
                     }
                 }
             }
