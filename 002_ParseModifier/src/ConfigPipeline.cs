@@ -32,6 +32,9 @@ namespace ParseModifier
                 current = module.NormalizeConfig(current);
             }
 
+            // Only this config goes back to the primary file; folder parts stay in their own files.
+            object primaryConfig = current;
+
             // Layout runs again because the primary file may have turned folders on or renamed
             // them.
             LayoutBootstrapper.EnsureLayout(root, module, policy, current);
@@ -54,8 +57,7 @@ namespace ParseModifier
 
             if (policy.HasPrimaryJson)
             {
-                // Writes the fully merged config, folder parts included, back to the primary file.
-                PrimaryConfigLoader.WriteBackPrimary(root, module, policy, current);
+                PrimaryConfigLoader.WriteBackPrimary(root, module, policy, primaryConfig);
             }
 
             return module.NormalizeConfig(current);

@@ -75,7 +75,9 @@ public class ParseModifierTests
             Assert.Equal(new[] { "default", "m1", "m2", "a1" }, module.Applied!.Items);
             Part saved = JsonConvert.DeserializeObject<Part>(File.ReadAllText(Path.Combine(Root, "List.json")))!;
             Assert.Equal("Main", saved.DataType);
-            Assert.Equal(module.Applied.Items, saved.Items);
+            Assert.Equal(new[] { "default" }, saved.Items);
+            Assert.True(OptionalConfigBridge.TryLoadAndApply(module));
+            Assert.Equal(new[] { "default", "m1", "m2", "a1" }, module.Applied!.Items);
             string log = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ParseModifier.log"));
             Assert.Contains("skipped mismatched data type = " + Path.Combine(Root, "Multi/c.json"), log);
         }
