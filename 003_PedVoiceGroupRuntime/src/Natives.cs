@@ -5,6 +5,6 @@ namespace PedVoiceGroupRuntime
     internal static class Natives
     {
         // Audio
-        public const Unified64 SetAudioFlag = unchecked((Unified64)(-5048581626714885542L));
+        public const Unified64 SetAudioFlag = Unified64.SET_AUDIO_FLAG;
     }
 }
