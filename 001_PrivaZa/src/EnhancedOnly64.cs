@@ -3,13 +3,11 @@ namespace PrivaZa;
 /// <summary>
 /// Native identities whose true hash exists only on the Enhanced family.
 /// Exact presence on Enhanced is still checked by NativeRegistry support ranges.
+/// The numbers are full 64-bit identifiers; a wrong digit makes the native undeclared rather
+/// than failing at compile time.
 /// </summary>
 public enum EnhancedOnly64 : ulong
 {
-    /// <summary>
-    /// The numbers are full 64-bit identifiers; a wrong digit makes the native undeclared rather
-    /// than failing at compile time.
-    /// </summary>
     _PLAYSTATS_LP_SUBTILE = 15339821433961877515UL,
     _PLAYSTATS_PH_ACTIVITY = 11262160918466158779UL,
     _PLAYSTATS_PH_NAV = 7500308269373685497UL,

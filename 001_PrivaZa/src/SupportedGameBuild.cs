@@ -33,8 +33,8 @@ public readonly struct SupportedGameBuild
         if (Build <= 0)
             return "Unknown";
 
-        // For example Legacy build 3095 prints "Legacy v1.0.3095", and an unlisted build gets "
-        // (unknown build)" appended.
+        // For example Legacy build 3095 prints "Legacy v1.0.3095", and an unlisted build gets
+        // " (unknown build)" appended.
         return $"{Family} v1.0.{Build}{(IsKnown ? string.Empty : " (unknown build)")}";
     }
 }
