@@ -81,10 +81,7 @@ internal static class NativeDeclarationCache<TEnum>
         Array enumValues = Enum.GetValues(typeof(TEnum));
         var values = new HashSet<ulong>();
         for (int i = 0; i < enumValues.Length; i++)
-        {
-            object? value = enumValues.GetValue(i);
-            values.Add(ToUInt64(value!));
-        }
+            values.Add(ToUInt64(enumValues.GetValue(i)!));
 
         return values;
     }

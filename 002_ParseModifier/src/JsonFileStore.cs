@@ -90,9 +90,7 @@ namespace ParseModifier
 
         private static bool StringEqualsNormalized(string a, string b)
         {
-            string na = NormalizeText(a);
-            string nb = NormalizeText(b);
-            return string.Equals(na, nb, StringComparison.Ordinal);
+            return string.Equals(NormalizeText(a), NormalizeText(b), StringComparison.Ordinal);
         }
 
         private static string NormalizeText(string value)
